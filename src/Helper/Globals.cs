@@ -1,0 +1,48 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+
+namespace Send2Phone.Helper {
+    class Globals {
+        public const int MAX_SIZE_LITE_REG = 2000000; // 2 MB
+        public const int MAX_SIZE_REG = 100000000; // 100 MB
+
+
+        //web server config
+        private const String user = "admin";
+        private const String database = "push";
+        private const String password = "password";
+        private const String port = "3306";
+
+        public static String GetServer() {
+            String ipString = String.Empty;
+            var host = Dns.GetHostEntry(Dns.GetHostName());
+            foreach (IPAddress ip in host.AddressList) {
+                if (ip.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork) {
+                    ipString = ip.ToString();
+                }
+            }
+            return ipString;
+        }
+
+        public static String GetConnString() {
+            return "server=" + GetServer() + ";user=" + user + ";database=" + database + ";port=" + port + ";password=" + password + ";";
+        }
+
+
+        //must be same as in web server config
+        public static String getWebServerPath() {
+            return "https://send2phone.example/uploads/";
+        }
+
+
+        //get path for download
+        public static String personalPath() {
+            var path = File.ReadAllLines(Path.Combine(AbCommons.Helper.ApplicationHelper.GetApplicationLocalAppDataPath(App.AppInformation), "Data", "DLPath.txt"))[0];
+
+            return path;
+        }
+
+    }
+}

@@ -1,0 +1,21 @@
+using System.IO;
+using AbCommons.Helper;
+using AbCommons.Models;
+
+namespace Send2Phone.Model
+{
+   public class Settings : BaseSettings
+   {
+      public static Settings Load(string filePath)
+      {
+         if (File.Exists(filePath))
+         {
+            var settings = SerializationHelper.JsonDeserializeFromFile<Settings>(filePath);
+            
+            return settings;
+         }
+         else
+            return null;
+      }
+    }
+}
