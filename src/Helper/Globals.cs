@@ -36,6 +36,11 @@ namespace Send2Phone.Helper {
             return "https://send2phone.example/uploads/";
         }
 
+        //address of the relay server that carries the tasks
+        public static String getRelayServerPath() {
+            return "wss://send2phone.example/relay";
+        }
+
 
         //get path for download
         public static String personalPath() {

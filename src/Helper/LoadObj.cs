@@ -1,7 +1,6 @@
 using Send2Phone.Model;
 using Send2Phone.ViewModel.ViewModels;
 using System.Threading;
-using System.Threading.Tasks;
 
 namespace Send2Phone.Helper
 {

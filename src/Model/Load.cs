@@ -11,6 +11,6 @@ namespace Send2Phone.Model
         /// Cancelling this source is how a running transfer is stopped.
         /// </summary>
         CancellationTokenSource ct { get; set; }
-        Task TransmitFile();
+        System.Threading.Tasks.Task TransmitFile();
     }
 }

@@ -1,4 +1,4 @@
-using Send2Phone.Helper.CommandHelper;
+using static Send2Phone.Helper.CommandHelper;
 using Send2Phone.Model;
 using Send2Phone.View.Windows;
 using Send2Phone.ViewModel.Commands;

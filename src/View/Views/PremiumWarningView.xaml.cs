@@ -1,4 +1,4 @@
-using Send2Phone.Helper.CommandHelper;
+using static Send2Phone.Helper.CommandHelper;
 using System.Diagnostics;
 using System.Windows.Input;
 

@@ -16,6 +16,7 @@ using Send2Phone.Model;
 
 using System.Drawing.Imaging;
 using Send2Phone.ViewModel.ViewModels;
+using Send2Phone.View.Windows;
 using AbRegistration.Model.Api;
 
 namespace Send2Phone.View.Views

@@ -1,4 +1,4 @@
-using Send2Phone.Helper.CommandHelper;
+using static Send2Phone.Helper.CommandHelper;
 using Send2Phone.View.Views;
 using Send2Phone.ViewModel.ViewModels;
 using System;

@@ -1,6 +1,5 @@
 using System;
 using Send2Phone.Model;
-using Send2Phone.DB;
 using Send2Phone.ViewModel;
 using Send2Phone.ViewModel.ViewModels;
 using System.Windows;

@@ -1,5 +1,4 @@
 using Hardcodet.Wpf.TaskbarNotification;
-using Send2Phone.DB;
 using System;
 using System.Collections.ObjectModel;
 using System.IO;

@@ -18,10 +18,7 @@ namespace Send2Phone.ViewModel.Commands
             ((View.Windows.MainWindow)System.Windows.Application.Current.MainWindow).Notify.Visibility = System.Windows.Visibility.Collapsed;
             ((View.Windows.MainWindow)System.Windows.Application.Current.MainWindow).ShowInTaskbar = true;
             // Raised so bound buttons query CanExecute again, which is false while minimized.
-            if (this.CanExecuteChanged != null)
-            {
-                this.CanExecuteChanged(this, System.EventArgs.Empty);
-            }
+            CommandManager.InvalidateRequerySuggested();
         }
 
         public bool CanExecute(object parameter)
@@ -29,7 +26,14 @@ namespace Send2Phone.ViewModel.Commands
             return !(System.Windows.Application.Current.MainWindow.WindowState == System.Windows.WindowState.Minimized);
         }
 
-        public event System.EventHandler CanExecuteChanged;
+        /// <summary>
+        /// Follows the CommandManager, so the buttons are queried again once the window is back.
+        /// </summary>
+        public event System.EventHandler CanExecuteChanged
+        {
+            add { CommandManager.RequerySuggested += value; }
+            remove { CommandManager.RequerySuggested -= value; }
+        }
 
         #endregion
     }

@@ -19,10 +19,7 @@ namespace Send2Phone.ViewModel.Commands
             
             // Raised so bound buttons query CanExecute again, which is false once the window is
             // minimized.
-            if (this.CanExecuteChanged != null)
-            {
-                this.CanExecuteChanged(this, System.EventArgs.Empty);
-            }
+            CommandManager.InvalidateRequerySuggested();
         }
 
         public bool CanExecute(object parameter)
@@ -30,7 +27,14 @@ namespace Send2Phone.ViewModel.Commands
             return !(System.Windows.Application.Current.MainWindow.WindowState == System.Windows.WindowState.Minimized);
         }
 
-        public event System.EventHandler CanExecuteChanged;
+        /// <summary>
+        /// Follows the CommandManager, so the buttons are queried again once the window is back.
+        /// </summary>
+        public event System.EventHandler CanExecuteChanged
+        {
+            add { CommandManager.RequerySuggested += value; }
+            remove { CommandManager.RequerySuggested -= value; }
+        }
 
         #endregion
     }

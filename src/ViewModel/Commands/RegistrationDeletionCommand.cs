@@ -1,5 +1,4 @@
 using System;
-using Send2Phone.DB;
 using System.Windows.Input;
 
 using Send2Phone.ViewModel.ViewModels;

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
 using Send2Phone.ViewModel.ViewModels;
-using Send2Phone.DB;
 
 namespace Send2Phone.ViewModel.Commands
 {

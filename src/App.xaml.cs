@@ -1,0 +1,40 @@
+using AbCommons.Models;
+using Send2Phone.Model;
+using Send2Phone.ViewModel.Commands;
+using Send2Phone.ViewModel.ViewModels;
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows;
+
+namespace Send2Phone
+{
+    public partial class App : Application
+    {
+        public static AppInformation AppInformation { get; } = new AppInformation { Name = "Send2Phone", Version = "1.0.0" };
+
+        /// <summary>
+        /// Opens the main window. The arguments "&lt;file&gt;" "&lt;phone_id&gt;", which the
+        /// Explorer menu entry passes, send that file to that phone once the relay is connected.
+        /// </summary>
+        private void OnStartup(object sender, StartupEventArgs e)
+        {
+            View.Windows.MainWindow window = new View.Windows.MainWindow();
+            window.Show();
+            if (e.Args.Length != 2)
+                return;
+
+            MainViewModel model = (MainViewModel)window.DataContext;
+            Phone phone = model.DevicesViewModel.Phones.FirstOrDefault(p => p.phone_id == e.Args[1]);
+            if (phone == null)
+                return;
+            EventHandler send = null;
+            send = delegate
+            {
+                model.WebSocket.websocket.Opened -= send;
+                model.Tasks = new ObservableCollection<Load> { new UploadCommand(e.Args[0], null, phone, model) };
+            };
+            model.WebSocket.websocket.Opened += send;
+        }
+    }
+}
