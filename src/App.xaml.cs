@@ -5,6 +5,7 @@ using Send2Phone.ViewModel.ViewModels;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading;
 using System.Windows;
 
 namespace Send2Phone
@@ -15,7 +16,8 @@ namespace Send2Phone
 
         /// <summary>
         /// Opens the main window. The arguments "&lt;file&gt;" "&lt;phone_id&gt;", which the
-        /// Explorer menu entry passes, send that file to that phone once the relay is connected.
+        /// Explorer menu entry passes, send that file to that phone once the relay is connected,
+        /// at once when it connected before the window was shown.
         /// </summary>
         private void OnStartup(object sender, StartupEventArgs e)
         {
@@ -29,12 +31,16 @@ namespace Send2Phone
             if (phone == null)
                 return;
             EventHandler send = null;
+            int sent = 0;
             send = delegate
             {
                 model.WebSocket.websocket.Opened -= send;
-                model.Tasks = new ObservableCollection<Load> { new UploadCommand(e.Args[0], null, phone, model) };
+                if (Interlocked.Exchange(ref sent, 1) == 0)
+                    model.Tasks = new ObservableCollection<Load> { new UploadCommand(e.Args[0], null, phone, model) };
             };
             model.WebSocket.websocket.Opened += send;
+            if (model.WebSocket.websocket.State == WebSocket4Net.WebSocketState.Open)
+                send(null, EventArgs.Empty);
         }
     }
 }
