@@ -9,10 +9,10 @@ namespace Send2Phone.Helper {
         public const int MAX_SIZE_REG = 100000000; // 100 MB
 
 
-        //web server config
-        private const String user = "admin";
+        //web server config; the user name and password are taken from the environment
+        private static readonly String user = Environment.GetEnvironmentVariable("SEND2PHONE_DB_USER");
         private const String database = "push";
-        private const String password = "password";
+        private static readonly String password = Environment.GetEnvironmentVariable("SEND2PHONE_DB_PASSWORD");
         private const String port = "3306";
 
         public static String GetServer() {

@@ -157,8 +157,8 @@ namespace Send2Phone.Model
         internal ObservableCollection<Phone> readRegistrations()
         {
             string sel = "select * from registration_entries";
-            SQLiteCommand command = new SQLiteCommand(sel, conn);
-            SQLiteDataReader reader = command.ExecuteReader();
+            using SQLiteCommand command = new SQLiteCommand(sel, conn);
+            using SQLiteDataReader reader = command.ExecuteReader();
 
             ObservableCollection<Phone> phones = new ObservableCollection<Phone>();
             
@@ -230,9 +230,9 @@ namespace Send2Phone.Model
                 "INNER JOIN registration_entries ON registration_entries.phone_id = text_entries.sender_name " +
                 "WHERE text_entries.sender_name = @phone_id";
 
-            SQLiteCommand command = new SQLiteCommand(sel, conn);
+            using SQLiteCommand command = new SQLiteCommand(sel, conn);
             command.Parameters.Add("@phone_id", System.Data.DbType.String).Value = AsText(phone_id);
-            SQLiteDataReader reader = command.ExecuteReader();
+            using SQLiteDataReader reader = command.ExecuteReader();
 
             ObservableCollection<Message> lst = new ObservableCollection<Message>();
 

@@ -205,9 +205,9 @@ namespace Send2Phone.Model
                     if (task.phone_id.Equals(item.phone_id) && task.computer_id.Equals(item.computer_id))
                     {
                       model.DevicesViewModel.SelectedItem = item;
+                      model.DevicesViewModel.removeSelectedPhone();
                     }
                 }
-              model.DevicesViewModel.removeSelectedPhone();
             });
             break;
 

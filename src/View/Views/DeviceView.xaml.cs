@@ -3,6 +3,7 @@ using Send2Phone.ViewModel.ViewModels;
 using Send2Phone.View.Windows;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
 using Send2Phone.Helper;
 namespace Send2Phone.View.Views
 {
@@ -24,12 +25,14 @@ namespace Send2Phone.View.Views
         /// <summary>
         /// Hooked to PreviewMouseLeftButtonDown on each item, so it runs on every click, even on
         /// the selected row, and before the ListBox changes selection. It sets SelectedItem itself
-        /// and then opens the chat for that phone.
+        /// and then opens the chat for that phone, unless the click is on the row's Rename button.
         /// </summary>
         private void ListBoxSelectionChanged(object sender, RoutedEventArgs e)
         {
             Phone p = (Phone)(sender as ListBoxItem).DataContext;
             devicesViewModel.SelectedItem = p;
+            for (DependencyObject d = e.OriginalSource as Visual; d != null && d != sender; d = VisualTreeHelper.GetParent(d))
+                if (d is Button) return;
             ((App.Current.MainWindow as MainWindow).DataContext as MainViewModel).ChatViewModel.Messages = p.Entries;
             CommandHelper.ViewChanged.Execute(Send2Phone.ViewModel.ViewModels.View.Chat);
         }

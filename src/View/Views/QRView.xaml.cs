@@ -77,7 +77,8 @@ namespace Send2Phone.View.Views
             ZXing.BarcodeWriter barcodeWriter = new ZXing.BarcodeWriter();
             barcodeWriter.Options = options;
             barcodeWriter.Format = BarcodeFormat.QR_CODE;
-            var bmp = new System.Drawing.Bitmap(barcodeWriter.Write(text));
+            using (var qr = barcodeWriter.Write(text))
+            using (var bmp = new System.Drawing.Bitmap(qr))
             using (MemoryStream memory = new MemoryStream())
             {
                 bmp.Save(memory, ImageFormat.Png);

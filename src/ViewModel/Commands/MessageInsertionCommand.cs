@@ -44,9 +44,9 @@ namespace Send2Phone.ViewModel.Commands
                     bool isWWW = Uri.TryCreate(task.message, UriKind.Absolute, out uriResult2)
                              && (uriResult2.Scheme == Uri.UriSchemeHttp || uriResult2.Scheme == Uri.UriSchemeHttps);
 
-                    // Each two-character "\/" sequence becomes a single backslash, e.g. "a\/b"
-                    // becomes "a\b".
-                    string msgURL = task.url.Replace("\\/", "\\");/*URL*/
+                    // Each two-character "\/" sequence becomes a single slash, e.g. "a\/b"
+                    // becomes "a/b".
+                    string msgURL = task.url.Replace("\\/", "/");/*URL*/
                     string msgData = task.message;
                     int msgProgress = Message.LOADED;
                     string msgPath = "";

@@ -36,7 +36,7 @@ namespace Send2Phone.ViewModel.Commands
                     bool isWWW = Uri.TryCreate(task.message, UriKind.Absolute, out uriResult2)
                              && (uriResult2.Scheme == Uri.UriSchemeHttp || uriResult2.Scheme == Uri.UriSchemeHttps);
 
-                    string msgURL = task.url.Replace("\\/", "\\");/*URL*/
+                    string msgURL = task.url.Replace("\\/", "/");/*URL*/
                     string msgData = task.message;
                     int msgProgress = Message.LOADED;
                     string msgPath = "";
