@@ -112,7 +112,7 @@ namespace Send2Phone.Model
           if (entry.IsLoading)
           {
             entry.IsLoading = false;
-            entry.Progress = 0;
+            entry.Progress = Message.NOT_LOADED;
             Application.Current.Dispatcher.Invoke(() => CommandHelper.UpdateMessage.Execute(entry), DispatcherPriority.Background);
           }
         }
@@ -129,7 +129,7 @@ namespace Send2Phone.Model
           if (entry.IsLoading)
           {
             entry.IsLoading = false;
-            entry.Progress = 0;
+            entry.Progress = Message.NOT_LOADED;
             Application.Current.Dispatcher.Invoke(() => CommandHelper.UpdateMessage.Execute(entry), DispatcherPriority.Background);
           }
         }

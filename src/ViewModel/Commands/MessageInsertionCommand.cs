@@ -38,7 +38,7 @@ namespace Send2Phone.ViewModel.Commands
                     // Only absolute http or https URLs under the service's upload path count as
                     // file transfers. Anything else stays a text or link message.
                     bool isUrl = Uri.TryCreate(task.url, UriKind.Absolute, out uriResult)
-                             && task.url.Contains("https://send2phone.example/uploads/")
+                             && task.url.Contains(Globals.getWebServerPath())
                              && (uriResult.Scheme == Uri.UriSchemeHttp || uriResult.Scheme == Uri.UriSchemeHttps);
                     Uri uriResult2;
                     bool isWWW = Uri.TryCreate(task.message, UriKind.Absolute, out uriResult2)
