@@ -117,11 +117,11 @@ namespace Send2Phone.Model
                 explorerKey.SetValue("", explorerValue);
 
                 // cenforce the entry in explorer context menu
-                Microsoft.Win32.RegistryKey explorerKey2 = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Classes\*\Shell\CascadeMenu\", true);
+                Microsoft.Win32.RegistryKey cascadeMenuKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Classes\*\Shell\CascadeMenu\", true);
                 // Appends to the existing semicolon-separated SubCommands list; if the value is
                 // absent, concatenation with null yields a list starting with ';'. Registering the
                 // same phone_id twice adds a duplicate token.
-                explorerKey2.SetValue("SubCommands", explorerKey2.GetValue("SubCommands") + ";Send2Phone." + phone.phone_id);
+                cascadeMenuKey.SetValue("SubCommands", cascadeMenuKey.GetValue("SubCommands") + ";Send2Phone." + phone.phone_id);
             }
             catch { }
          }
@@ -143,13 +143,13 @@ namespace Send2Phone.Model
                 explorerKey.DeleteSubKeyTree("Send2Phone." + phone.phone_id);
 
                 // delete explorer entry
-                Microsoft.Win32.RegistryKey explorerKey2 = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Classes\*\Shell\CascadeMenu\", true);
-                string s = (string)explorerKey2.GetValue("SubCommands");
+                Microsoft.Win32.RegistryKey cascadeMenuKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Classes\*\Shell\CascadeMenu\", true);
+                string s = (string)cascadeMenuKey.GetValue("SubCommands");
                 // Removes exactly the ";Send2Phone.<phone_id>" token appended in
                 // InsertRegistration; the leading ';' must match that format or the entry stays in
                 // SubCommands.
                 s = s.Replace(";Send2Phone." + phone.phone_id, "");
-                explorerKey2.SetValue("SubCommands", s);
+                cascadeMenuKey.SetValue("SubCommands", s);
             }
             catch { }
         }

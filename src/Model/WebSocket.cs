@@ -63,8 +63,8 @@ namespace Send2Phone.Model
       foreach (Phone reg in model.DevicesViewModel.Phones)
       {
           var val = AbRegistration.Model.Api.RegistrationApi.HasProgramExpired(App.AppInformation, 30, false);
-          var app_id = App.AppInformation.Version;
-          SendMessage(new Task(model.RegID, model.PCID, reg.phone_id, model.PCID, reg.phone_id, Environment.MachineName, "", Task.Type.PREMIUM, time, (!val).ToString(), Guid.NewGuid().ToString(), app_id));
+          var app_version = App.AppInformation.Version;
+          SendMessage(new Task(model.RegID, model.PCID, reg.phone_id, model.PCID, reg.phone_id, Environment.MachineName, "", Task.Type.PREMIUM, time, (!val).ToString(), Guid.NewGuid().ToString(), app_version));
           Parallel.ForEach(reg.Entries, entry =>
           {
             if ((!entry.url.Length.Equals(0)) || (!entry.Progress.Equals(Message.NOT_LOADED)))

@@ -143,11 +143,11 @@ namespace Send2Phone.View.Views
                         Send2Phone.Helper.CommandHelper.UpdateMessage.Execute(msg);
                         Task.Delay(2000).ContinueWith((Task _) =>
                         {
-                            ObservableCollection<Load> list2 = new ObservableCollection<Load>();
+                            ObservableCollection<Load> list = new ObservableCollection<Load>();
                             // Sends a placeholder MESSAGE task carrying only this computer's
                             // registration, PC id and machine name.
-                            list2.Add(new DownloadCommand(msg, new Model.Task(this.model.RegID, this.model.PCID, "", this.model.PCID, "", Environment.MachineName, "", Model.Task.Type.MESSAGE, "", "", "", ""), this.model));
-                            this.model.Tasks = list2;
+                            list.Add(new DownloadCommand(msg, new Model.Task(this.model.RegID, this.model.PCID, "", this.model.PCID, "", Environment.MachineName, "", Model.Task.Type.MESSAGE, "", "", "", ""), this.model));
+                            this.model.Tasks = list;
                         });
                     }
                     else

@@ -64,8 +64,8 @@ namespace Send2Phone.View.Views
 
         private void OnDeviceDetailsEvent(object sender, RoutedEventArgs e)
         {
-            DetailsWindow rw = new DetailsWindow(devicesViewModel.SelectedItem);
-            rw.ShowDialog();
+            DetailsWindow dw = new DetailsWindow(devicesViewModel.SelectedItem);
+            dw.ShowDialog();
         }
     }
 }

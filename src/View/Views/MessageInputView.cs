@@ -43,7 +43,7 @@ namespace Send2Phone.View.Views
             try
             {
                 e.Handled = true;
-                List<string> ListOne = new List<string>();
+                List<string> paths = new List<string>();
 
                 // FileDrop data is only present for dropped files. For text drops the cast result
                 // is null and the foreach throws, so execution goes to the catch path.
@@ -55,12 +55,12 @@ namespace Send2Phone.View.Views
                     // Only the top level of a folder is taken. Subfolders and their files are
                     // skipped.
                     if (Directory.Exists(path))
-                        ListOne.AddRange(Directory.GetFiles(path));
-                    else ListOne.Add(path);
+                        paths.AddRange(Directory.GetFiles(path));
+                    else paths.Add(path);
                 }
 
                 ObservableCollection<Load> list = new ObservableCollection<Load>();
-                foreach (string path in ListOne)
+                foreach (string path in paths)
                 {
                     list.Add(new UploadCommand(path,null,null,model));
                 }
