@@ -44,9 +44,7 @@ namespace Send2Phone.Helper {
 
         //get path for download
         public static String personalPath() {
-            var path = File.ReadAllLines(Path.Combine(AbCommons.Helper.ApplicationHelper.GetApplicationLocalAppDataPath(App.AppInformation), "Data", "DLPath.txt"))[0];
-
-            return path;
+            return File.ReadAllLines(Path.Combine(AbCommons.Helper.ApplicationHelper.GetApplicationLocalAppDataPath(App.AppInformation), "Data", "DLPath.txt"))[0];
         }
 
     }

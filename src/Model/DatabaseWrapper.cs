@@ -248,7 +248,7 @@ namespace Send2Phone.Model
                     reader.GetString(5), // url
                     reader.GetString(6), // path
                     reader.GetString(4), // time stamp
-                    (int)reader.GetValue(7) == 1 ? true : false, // own message (0,1)
+                    (int)reader.GetValue(7) == 1, // own message (0,1)
                     reader.GetString(8), // type (Text, Media)
                     int.Parse(reader.GetString(9)) // progress
                 );

@@ -10,9 +10,7 @@ namespace Send2Phone.Model
       {
          if (File.Exists(filePath))
          {
-            var settings = SerializationHelper.JsonDeserializeFromFile<Settings>(filePath);
-            
-            return settings;
+            return SerializationHelper.JsonDeserializeFromFile<Settings>(filePath);
          }
          else
             return null;

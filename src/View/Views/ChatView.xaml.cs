@@ -182,10 +182,9 @@ namespace Send2Phone.View.Views
             long unixTimeStamp = Convert.ToInt64(this.chatViewModel.SelectedMessage.Timestamp);
             System.DateTime dtDateTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
             dtDateTime.AddSeconds(unixTimeStamp).ToLocalTime();
-            string sender1 = this.devicesViewModel.SelectedItem.ComputerName;
+            string sendername = this.devicesViewModel.SelectedItem.ComputerName;
             if (!this.chatViewModel.SelectedMessage.OwnMessage)
-                sender1 = this.devicesViewModel.SelectedItem.PhoneName;
-            var sendername = sender1;
+                sendername = this.devicesViewModel.SelectedItem.PhoneName;
             var text = this.chatViewModel.SelectedMessage.Msg;
             // Messages longer than 30 characters are cut to 30 characters plus "...".
             if (text.Length > 30)
